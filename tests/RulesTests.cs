@@ -1,0 +1,47 @@
+using UnityEngine;
+using Xunit;
+
+public class RulesTests : Play
+{
+	static actor_topMovement Hero() => ((GameObject)Object.Instantiate(Resources.Load("actor_mage"), Vector3.zero, Quaternion.identity)).GetComponent<actor_topMovement>();
+
+	[Fact]
+	public void GearGivesElementBonusesAndTheGlovesPickTheElement()
+	{
+		Run("load bossScene");
+		var hero = Hero();
+		hero.chestID = hero.capeID = hero.hatID = hero.glovesID = 2;
+		hero.dmgAddings();
+		Assert.Equal((9, 0, 0, 0, 2), (hero.fireDmg, hero.frostDmg, hero.poisonDmg, hero.arcaneDmg, hero.magicType));
+		hero.chestID = 1; hero.capeID = 3; hero.hatID = 0; hero.glovesID = 7;
+		hero.dmgAddings();
+		Assert.Equal((0, 1, 2, 1, 7), (hero.fireDmg, hero.frostDmg, hero.poisonDmg, hero.arcaneDmg, hero.magicType));
+	}
+
+	[Fact]
+	public void HvalueIsTheManhattanDistance()
+	{
+		Run("load generateTest", "frames 1");
+		var a = Object.Instantiate(Resources.Load("blockEmpty"), Vector3.zero, Quaternion.identity) as GameObject;
+		var b = Object.Instantiate(Resources.Load("blockEmpty"), Vector3.zero, Quaternion.identity) as GameObject;
+		a.GetComponent<node>().x = 2; a.GetComponent<node>().y = 3;
+		b.GetComponent<node>().x = 5; b.GetComponent<node>().y = 1;
+		a.GetComponent<node>().Hvalue(b);
+		Assert.Equal(5, a.GetComponent<node>().H);
+	}
+
+	[Fact]
+	public void SavedKeysReachTheHero()
+	{
+		Run("load bossScene");
+		PlayerPrefs.SetInt("magic", 42);
+		PlayerPrefs.SetInt("points", 3);
+		PlayerPrefs.SetInt("chestID", 1);
+		PlayerPrefs.SetInt("capeID", 2);
+		PlayerPrefs.SetInt("hatID", 3);
+		PlayerPrefs.SetInt("glovesID", 1);
+		var hero = Hero();
+		Find<core_saved>("generator").provideSaved(hero.gameObject);
+		Assert.Equal((42, 3, 1, 2, 3, 1), (hero.magic, hero.points, hero.chestID, hero.capeID, hero.hatID, hero.glovesID));
+	}
+}
