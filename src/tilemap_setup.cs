@@ -234,6 +234,8 @@ public class tilemap_setup : MonoBehaviour {
 		GameObject temp;
 		if (tMap [a, b] == 0) {
 						temp = Instantiate (Resources.Load ("blockEmpty"), new Vector3 (a, b, -10), Quaternion.identity) as GameObject;
+						temp.GetComponent<node>().x = a;
+						temp.GetComponent<node>().y = b;
 				} else {
 						temp = Instantiate (Resources.Load ("blockSolid"), new Vector3 (a, b, -10), Quaternion.identity) as GameObject;
 				}
