@@ -152,7 +152,7 @@ public class AI_meleeMob : MonoBehaviour
 			{
 				// Walks node by node, advancing when within 0.1 units, and stops on reaching the
 				// last node or when a chase starts.
-				while (currentPoint != pathway.Count-1 && inChase != true)
+				while (currentPoint < pathway.Count-1 && inChase != true)
 				{
 					if (Vector3.Distance(transform.position,pathway[currentPoint].transform.position) < 0.1f)
 					{
@@ -307,7 +307,7 @@ public class AI_meleeMob : MonoBehaviour
 		pathway.Clear();
 		
 		//gerneral path finding
-		while (!pathFound && open[0] != null)
+		while (!pathFound && open.Count > 0)
 		{
 			for (int q = 0; q < open.Count; q++)
 			{
@@ -471,7 +471,7 @@ public class AI_meleeMob : MonoBehaviour
 			if (closed[x] == target)
 			{
 				pathway.Add(closed[x]);
-				GameObject trace = pathway[0].GetComponent<node>().parentNode;
+				GameObject trace = pathway[0];
 				// Follows parent links until it reaches the tile at sx,sy, which must be the start
 				// tile, or the trace never ends.
 				while (pathway[pathway.Count-1] != core.GetComponent<tilemap_setup>().tiles[sx,sy])
