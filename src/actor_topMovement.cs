@@ -46,12 +46,12 @@ public class actor_topMovement : MonoBehaviour {
 		if(core==null){
 				core=GameObject.Find("generator");
 		}
-		core.GetComponent<core_saved>().provideSaved(this.gameObject);
 		// Magic never starts below 10; a missing key reads as 0 and is raised to 10 here.
 		if(PlayerPrefs.GetInt("magic")<10){
 			PlayerPrefs.SetInt("magic",10);
 			PlayerPrefs.Save();
 		}
+		core.GetComponent<core_saved>().provideSaved(this.gameObject);
 		loadLook();
 		dmgAddings();
 		GameObject clever = GameObject.Find("bgMusic");
