@@ -49,8 +49,9 @@ public static class Game
 		foreach (var g in Host.scene.Except(tiles))
 		{
 			int depth = 0;
-			for (var t = g.transform.parent; t != null; t = t.parent) depth++;
-			s.AppendLine(new string(' ', 2 * depth) + g.name + " [" + g.tag + "] " + g.transform.position);
+			for (var t = g.transform.parent; t is not null; t = t.parent) depth++;
+			var sprite = g.GetComponent<SpriteRenderer>()?.sprite;
+			s.AppendLine(new string(' ', 2 * depth) + g.name + " [" + g.tag + "] " + g.transform.position + (sprite == null ? "" : " " + sprite.name));
 		}
 		if (tiles.Count == 0) return s.ToString();
 		int X(GameObject g) => (int)Math.Round(g.transform.position.x);

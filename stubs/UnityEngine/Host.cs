@@ -114,7 +114,7 @@ namespace UnityEngine
 		static GameObject Root(GameObject g)
 		{
 			for (var t = g.tr; ; t = t.parent)
-				if (t.parent == null) return t.gameObject;
+				if (t.parent is null) return t.gameObject;
 		}
 
 		static IEnumerable<MonoBehaviour> Scripts(GameObject g) => g.components.OfType<MonoBehaviour>().ToList();
@@ -155,7 +155,7 @@ namespace UnityEngine
 
 		static bool HasBody(GameObject g)
 		{
-			for (var t = g.tr; t != null; t = t.parent)
+			for (var t = g.tr; t is not null; t = t.parent)
 				if (t.gameObject.GetComponent<Rigidbody2D>() != null) return true;
 			return false;
 		}
@@ -201,7 +201,7 @@ namespace UnityEngine
 			var gone = new HashSet<GameObject>(destroying);
 			destroying.Clear();
 			foreach (var g in objects)
-				for (var t = g.tr; t != null; t = t.parent)
+				for (var t = g.tr; t is not null; t = t.parent)
 					if (gone.Contains(t.gameObject)) { g.destroyed = true; break; }
 			objects.RemoveAll(g => g.destroyed);
 		}

@@ -114,8 +114,8 @@ namespace UnityEngine
 		/// <summary>A child keeps its offset from its parent.</summary>
 		public Vector3 position
 		{
-			get => p == null ? local : p.position + local;
-			set => local = p == null ? value : value - p.position;
+			get => p is null ? local : p.position + local;
+			set => local = p is null ? value : value - p.position;
 		}
 
 		public Transform parent
