@@ -45,7 +45,8 @@ namespace UnityEngine
 			destroying.AddRange(objects);
 			DestroyPending();
 			routines.Clear();
-			quit = false;
+			quit = fingerDown = wasDown = false;
+			clicked = null;
 			LoadLevel(name);
 		}
 
@@ -74,7 +75,7 @@ namespace UnityEngine
 		public static void Frame()
 		{
 			frame++;
-			time = frame * (double)Time.deltaTime;
+			time = frame / 50.0;
 			var phase = !fingerDown ? TouchPhase.Ended : wasDown ? TouchPhase.Stationary : TouchPhase.Began;
 			Input.current = fingerDown || wasDown ? new[] { new Touch { phase = phase, position = Input.finger } } : new Touch[0];
 			wasDown = fingerDown;
