@@ -213,15 +213,11 @@ public static class Game
 		return g.AddComponent<camera_followObj>();
 	}
 
-	/// <summary>A boss arena: walls round it, the hero, the boss and a boost spawner.</summary>
+	/// <summary>A boss scene: the hero, the boss and a boost spawner.</summary>
 	static void BossScene(string name, bool ranged, int attackType, int slowness) => Host.RegisterScene(name, () =>
 	{
 		Generator();
 		var follow = MainCamera();
-		for (int x = -8; x <= 8; x++)
-			for (int y = -6; y <= 6; y++)
-				if (Math.Abs(x) == 8 || Math.Abs(y) == 6)
-					Object.Instantiate(Resources.Load("blockSolid"), new Vector3(x, y, -10), Quaternion.identity);
 		follow.target = (GameObject)Object.Instantiate(Resources.Load("actor_mage"), new Vector3(0, -3, -10), Quaternion.identity);
 		var boss = new GameObject("boss") { tag = "baws" };
 		boss.transform.position = new Vector3(0, 3, -10);

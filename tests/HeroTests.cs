@@ -7,7 +7,7 @@ public class HeroTests : Play
 	static actor_topMovement Hero => GameObject.FindGameObjectWithTag("Player").GetComponent<actor_topMovement>();
 	static int Count(string name) => Host.scene.Count(g => g.name == name);
 
-	// The boss arena without its boss.
+	// A boss scene without its boss.
 	static void Arena()
 	{
 		Run("load bossScene", "frames 1");
@@ -99,6 +99,7 @@ public class HeroTests : Play
 		Assert.Equal(0, Count("fireProjectile(Clone)"));
 		Object.Destroy(mob.gameObject);
 
+		Spawn("blockSolid", 0, 2);
 		hero.fireProjectile();
 		Run("frames 60");
 		Assert.Equal(0, Count("fireProjectile(Clone)"));
