@@ -50,8 +50,8 @@ public static class Game
 		{
 			int depth = 0;
 			for (var t = g.transform.parent; t is not null; t = t.parent) depth++;
-			var sprite = g.GetComponent<SpriteRenderer>()?.sprite;
-			s.AppendLine(new string(' ', 2 * depth) + g.name + " [" + g.tag + "] " + g.transform.position + (sprite == null ? "" : " " + sprite.name));
+			string looks = g.GetComponent<SpriteRenderer>()?.sprite?.name ?? g.GetComponent<TextMesh>()?.text;
+			s.AppendLine(new string(' ', 2 * depth) + g.name + " [" + g.tag + "] " + g.transform.position + (looks == null ? "" : " " + looks));
 		}
 		if (tiles.Count == 0) return s.ToString();
 		int X(GameObject g) => (int)Math.Round(g.transform.position.x);

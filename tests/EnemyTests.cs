@@ -5,8 +5,6 @@ using Xunit;
 
 public class EnemyTests : Play
 {
-	static actor_topMovement Hero => GameObject.FindGameObjectWithTag("Player").GetComponent<actor_topMovement>();
-	static int Count(string name) => Host.scene.Count(g => g.name == name);
 	static Vector3 At(int x, int y) => new Vector3(x, y, -10);
 
 	static void AssertWalkable(tilemap_setup level, AI_meleeMob mob, int tx, int ty)
@@ -46,8 +44,7 @@ public class EnemyTests : Play
 		Run("frames 1");
 		Assert.True(hunter == null);
 		Assert.Equal(magic + hunter.magicGiven, Hero.magic);
-		Host.prefsPath = Host.prefsPath;
-		Assert.Equal(magic + hunter.magicGiven, PlayerPrefs.GetInt("magic"));
+		Assert.Equal(magic + hunter.magicGiven, Saved("magic"));
 		Assert.Equal(1, Count("effect_explosionGreat(Clone)"));
 	}
 
@@ -66,7 +63,7 @@ public class EnemyTests : Play
 			foreach (var tile in made.Skip(made.IndexOf(Hero.gameObject)).Where(g => g.name == "blockEmpty(Clone)"))
 			{
 				carved++;
-				var mob = ((GameObject)Object.Instantiate(Resources.Load("actor_bluepig"), tile.transform.position, Quaternion.identity)).GetComponent<AI_meleeMob>();
+				var mob = Spawn("actor_bluepig", tile.transform.position.x, tile.transform.position.y).GetComponent<AI_meleeMob>();
 				mob.core = GameObject.Find("generator");
 				mob.sx = (int)tile.transform.position.x;
 				mob.sy = (int)tile.transform.position.y;
@@ -84,7 +81,7 @@ public class EnemyTests : Play
 		Object.Destroy(GameObject.Find("boss"));
 		foreach (bool bossMode in new[] { false, true })
 		{
-			var mob = ((GameObject)Object.Instantiate(Resources.Load("actor_shadow"), At(30, 0), Quaternion.identity)).GetComponent<AI_meleeMob>();
+			var mob = Spawn("actor_shadow", 30, 0).GetComponent<AI_meleeMob>();
 			mob.target = Hero.gameObject;
 			mob.inChase = true;
 			mob.bossMode = bossMode;
@@ -123,8 +120,8 @@ public class EnemyTests : Play
 		Assert.InRange(Hero.health, 100 - 9, 100 - 2);
 		Assert.True(shot == null);
 
-		Object.Instantiate(Resources.Load("blockSolid"), At(50, 50), Quaternion.identity);
-		shot = (GameObject)Object.Instantiate(Resources.Load("bossProjectile"), new Vector3(50, 49.5f, -10), Quaternion.identity);
+		Spawn("blockSolid", 50, 50);
+		shot = Spawn("bossProjectile", 50, 49.5f);
 		Run("frames 1");
 		Assert.True(shot == null);
 		Assert.Contains(Host.scene, g => g.name == "effect_explosionWound(Clone)" && g.transform.position == new Vector3(50, 49.5f, -10));
@@ -146,7 +143,6 @@ public class EnemyTests : Play
 		Assert.Equal(3 + 1, Count("item(Clone)"));
 		Assert.Equal(1, Count("effect_explosionDeath(Clone)"));
 		Assert.Equal(20, Hero.magic);
-		Host.prefsPath = Host.prefsPath;
-		Assert.Equal(20, PlayerPrefs.GetInt("magic"));
+		Assert.Equal(20, Saved("magic"));
 	}
 }

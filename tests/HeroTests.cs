@@ -4,19 +4,6 @@ using Xunit;
 
 public class HeroTests : Play
 {
-	static actor_topMovement Hero => GameObject.FindGameObjectWithTag("Player").GetComponent<actor_topMovement>();
-	static int Count(string name) => Host.scene.Count(g => g.name == name);
-
-	// A boss scene without its boss.
-	static void Arena()
-	{
-		Run("load bossScene", "frames 1");
-		Object.Destroy(GameObject.Find("boss"));
-		Object.Destroy(GameObject.Find("boostSpawner"));
-		Run("frames 1");
-	}
-
-	static GameObject Spawn(string prefab, float x, float y) => (GameObject)Object.Instantiate(Resources.Load(prefab), new Vector3(x, y, -10), Quaternion.identity);
 
 	[Fact]
 	public void SavedGearAndMagicAreReadWhenTheLevelStarts()
@@ -28,8 +15,7 @@ public class HeroTests : Play
 		PlayerPrefs.SetInt("glovesID", 1);
 		string screen = Run("load bossScene", "frames 1", "show");
 		Assert.Equal(10, Hero.magic);
-		Host.prefsPath = Host.prefsPath;
-		Assert.Equal(10, PlayerPrefs.GetInt("magic"));
+		Assert.Equal(10, Saved("magic"));
 		foreach (string part in new[] { "chest [Untagged] (0.0, -3.0, -10.0) chest1", "cape [Untagged] (0.0, -3.0, -10.0) cape2", "head [Untagged] (0.0, -3.0, -10.0) hat3", "hand1 [Untagged] (0.0, -3.0, -10.0) gloves1", "hand2 [Untagged] (0.0, -3.0, -10.0) gloves1" })
 			Assert.Contains(part, screen);
 		Assert.Equal((4, 1, 0, 2, 1), (Hero.poisonDmg, Hero.fireDmg, Hero.frostDmg, Hero.arcaneDmg, Hero.magicType));
@@ -141,8 +127,7 @@ public class HeroTests : Play
 		Assert.Contains("gui Label Game Over\ngui Button restart\ngui Button menu\n", screen.Replace("\r", ""));
 		Assert.Equal(1, Count("deader(Clone)"));
 		Assert.Equal(1, Count("effect_explosionDeath(Clone)"));
-		Host.prefsPath = Host.prefsPath;
-		Assert.Equal((0, 10), (PlayerPrefs.GetInt("glovesID"), PlayerPrefs.GetInt("magic")));
+		Assert.Equal((0, 10), (Saved("glovesID"), Saved("magic")));
 
 		Run("click restart", "frames 2");
 		Assert.NotNull(GameObject.Find("generator").GetComponent<tilemap_setup>());

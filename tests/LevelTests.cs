@@ -4,7 +4,7 @@ using Xunit;
 
 public class LevelTests : Play
 {
-	static int Count(string prefix) => Host.scene.Count(g => g.name.StartsWith(prefix));
+	static int Starting(string prefix) => Host.scene.Count(g => g.name.StartsWith(prefix));
 
 	[Fact]
 	public void StartGeneratesAWalledMapWithTheHeroPortalsMobsAndItems()
@@ -25,9 +25,9 @@ public class LevelTests : Play
 		var hero = GameObject.FindGameObjectWithTag("Player");
 		Assert.Equal(0, level.tMap[(int)hero.transform.position.x, (int)hero.transform.position.y]);
 		Assert.Same(hero, Find<camera_followObj>("Main Camera").target);
-		Assert.Equal(1, Count("portal(Clone)"));
+		Assert.Equal(1, Starting("portal(Clone)"));
 		Assert.Equal(30, level.defficulity);
-		Assert.Equal((level.sizeX + level.sizeY) / 5, Count("actor_") - 1 + Count("item("));
+		Assert.Equal((level.sizeX + level.sizeY) / 5, Starting("actor_") - 1 + Starting("item("));
 		foreach (var boss in Host.scene.Where(g => g.name == "portalBoss(Clone)"))
 			Assert.InRange(boss.GetComponent<potal_respawn>().type, 1, 4);
 	}
@@ -42,7 +42,7 @@ public class LevelTests : Play
 			PlayerPrefs.SetInt("magic", 0);
 			Run("load generateTest", "frames 1");
 			mobs0 += GameObject.FindGameObjectsWithTag("mob").Length;
-			bossPortals += Count("portalBoss");
+			bossPortals += Starting("portalBoss");
 			PlayerPrefs.SetInt("magic", 60);
 			Run("load generateTest", "frames 1");
 			mobs60 += GameObject.FindGameObjectsWithTag("mob").Length;

@@ -3,13 +3,13 @@ using Xunit;
 
 public class RulesTests : Play
 {
-	static actor_topMovement Hero() => ((GameObject)Object.Instantiate(Resources.Load("actor_mage"), Vector3.zero, Quaternion.identity)).GetComponent<actor_topMovement>();
+	static actor_topMovement Mage() => Spawn("actor_mage", 0, 0).GetComponent<actor_topMovement>();
 
 	[Fact]
 	public void GearGivesElementBonusesAndTheGlovesPickTheElement()
 	{
 		Run("load bossScene");
-		var hero = Hero();
+		var hero = Mage();
 		hero.chestID = hero.capeID = hero.hatID = hero.glovesID = 2;
 		hero.dmgAddings();
 		Assert.Equal((9, 0, 0, 0, 2), (hero.fireDmg, hero.frostDmg, hero.poisonDmg, hero.arcaneDmg, hero.magicType));
@@ -22,8 +22,8 @@ public class RulesTests : Play
 	public void HvalueIsTheManhattanDistance()
 	{
 		Run("load generateTest", "frames 1");
-		var a = Object.Instantiate(Resources.Load("blockEmpty"), Vector3.zero, Quaternion.identity) as GameObject;
-		var b = Object.Instantiate(Resources.Load("blockEmpty"), Vector3.zero, Quaternion.identity) as GameObject;
+		var a = Spawn("blockEmpty", 0, 0);
+		var b = Spawn("blockEmpty", 0, 0);
 		a.GetComponent<node>().x = 2; a.GetComponent<node>().y = 3;
 		b.GetComponent<node>().x = 5; b.GetComponent<node>().y = 1;
 		a.GetComponent<node>().Hvalue(b);
@@ -31,7 +31,7 @@ public class RulesTests : Play
 	}
 
 	[Fact]
-	public void SavedKeysReachTheHero()
+	public void SavedKeysReachTheMage()
 	{
 		Run("load bossScene");
 		PlayerPrefs.SetInt("magic", 42);
@@ -40,7 +40,7 @@ public class RulesTests : Play
 		PlayerPrefs.SetInt("capeID", 2);
 		PlayerPrefs.SetInt("hatID", 3);
 		PlayerPrefs.SetInt("glovesID", 1);
-		var hero = Hero();
+		var hero = Mage();
 		Find<core_saved>("generator").provideSaved(hero.gameObject);
 		Assert.Equal((42, 3, 1, 2, 3, 1), (hero.magic, hero.points, hero.chestID, hero.capeID, hero.hatID, hero.glovesID));
 	}
