@@ -76,7 +76,7 @@ public class WorldTests : Play
 		Hero.transform.position = spawner.transform.position;
 		int wait = (int)(spawner.timer * 50);
 		Run("frames 2");
-		Hero.transform.position = Vector3.zero;
+		Hero.transform.position = new Vector3(0, 0, -10);
 		Run("frames " + (wait - 5));
 		Assert.Equal(0, Count("item(Clone)"));
 		Run("frames 10");

@@ -53,7 +53,7 @@ namespace UnityEngine
 
 	public sealed class Camera : Behaviour
 	{
-		public float orthographicSize = 5;
+		const float orthographicSize = 5;
 		public static Camera main => GameObject.FindGameObjectWithTag("MainCamera")?.GetComponent<Camera>();
 
 		public Vector3 ScreenToWorldPoint(Vector3 position)
@@ -75,7 +75,6 @@ namespace UnityEngine
 	public struct Touch
 	{
 		public TouchPhase phase;
-		public Vector2 position;
 	}
 
 	public static class Input
@@ -98,7 +97,7 @@ namespace UnityEngine
 	public sealed class ParticleSystem : Component
 	{
 		public bool loop;
-		public float duration = 1;
+		const float duration = 1;
 		double began = double.MinValue;
 		public void Play() => began = Host.time;
 		public bool IsAlive() => (loop && began > double.MinValue) || Host.time < began + duration;
@@ -106,7 +105,7 @@ namespace UnityEngine
 
 	public sealed class Material
 	{
-		public Color color = Color.white;
+		public Color color = new Color(1, 1, 1, 1);
 	}
 
 	public class Renderer : Component
@@ -124,8 +123,8 @@ namespace UnityEngine
 
 	public sealed class AudioSource : Behaviour
 	{
-		public bool isPlaying;
-		public void Play() => isPlaying = true;
+		/// <summary>There is no sound here.</summary>
+		public void Play() { }
 	}
 
 	public sealed class Light : Behaviour

@@ -46,7 +46,7 @@ namespace UnityEngine
 			DestroyPending();
 			routines.Clear();
 			quit = fingerDown = wasDown = false;
-			clicked = null;
+			clicked = loading = null;
 			LoadLevel(name);
 		}
 
@@ -77,7 +77,7 @@ namespace UnityEngine
 			frame++;
 			time = frame / 50.0;
 			var phase = !fingerDown ? TouchPhase.Ended : wasDown ? TouchPhase.Stationary : TouchPhase.Began;
-			Input.current = fingerDown || wasDown ? new[] { new Touch { phase = phase, position = Input.finger } } : new Touch[0];
+			Input.current = fingerDown || wasDown ? new[] { new Touch { phase = phase } } : new Touch[0];
 			wasDown = fingerDown;
 
 			while (starting.Count > 0)

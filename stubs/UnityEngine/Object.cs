@@ -109,7 +109,7 @@ namespace UnityEngine
 		Vector3 local;
 		Transform p;
 		public Quaternion rotation = Quaternion.identity;
-		public Vector3 localScale = Vector3.one;
+		public Vector3 localScale = new Vector3(1, 1, 1);
 
 		/// <summary>A child keeps its offset from its parent.</summary>
 		public Vector3 position
