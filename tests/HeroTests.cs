@@ -9,12 +9,13 @@ public class HeroTests : Play
 	public void SavedGearAndMagicAreReadWhenTheLevelStarts()
 	{
 		PlayerPrefs.SetInt("magic", 5);
+		PlayerPrefs.SetInt("points", 3);
 		PlayerPrefs.SetInt("chestID", 1);
 		PlayerPrefs.SetInt("capeID", 2);
 		PlayerPrefs.SetInt("hatID", 3);
 		PlayerPrefs.SetInt("glovesID", 1);
 		string screen = Run("load bossScene", "frames 1", "show");
-		Assert.Equal(10, Hero.magic);
+		Assert.Equal((10, 3), (Hero.magic, Hero.points));
 		Assert.Equal(10, Saved("magic"));
 		foreach (string part in new[] { "chest [Untagged] (0.0, -3.0, -10.0) chest1", "cape [Untagged] (0.0, -3.0, -10.0) cape2", "head [Untagged] (0.0, -3.0, -10.0) hat3", "hand1 [Untagged] (0.0, -3.0, -10.0) gloves1", "hand2 [Untagged] (0.0, -3.0, -10.0) gloves1" })
 			Assert.Contains(part, screen);

@@ -21,27 +21,12 @@ public class RulesTests : Play
 	[Fact]
 	public void HvalueIsTheManhattanDistance()
 	{
-		Run("load generateTest", "frames 1");
+		Run("load bossScene");
 		var a = Spawn("blockEmpty", 0, 0);
 		var b = Spawn("blockEmpty", 0, 0);
 		a.GetComponent<node>().x = 2; a.GetComponent<node>().y = 3;
 		b.GetComponent<node>().x = 5; b.GetComponent<node>().y = 1;
 		a.GetComponent<node>().Hvalue(b);
 		Assert.Equal(5, a.GetComponent<node>().H);
-	}
-
-	[Fact]
-	public void SavedKeysReachTheMage()
-	{
-		Run("load bossScene");
-		PlayerPrefs.SetInt("magic", 42);
-		PlayerPrefs.SetInt("points", 3);
-		PlayerPrefs.SetInt("chestID", 1);
-		PlayerPrefs.SetInt("capeID", 2);
-		PlayerPrefs.SetInt("hatID", 3);
-		PlayerPrefs.SetInt("glovesID", 1);
-		var hero = Mage();
-		Find<core_saved>("generator").provideSaved(hero.gameObject);
-		Assert.Equal((42, 3, 1, 2, 3, 1), (hero.magic, hero.points, hero.chestID, hero.capeID, hero.hatID, hero.glovesID));
 	}
 }
