@@ -29,28 +29,25 @@ namespace UnityEngine
 		internal readonly List<Component> components = new List<Component>();
 		internal bool destroyed, keep;
 		internal readonly Action<GameObject> build;
-		readonly Transform t;
-		internal Transform tr => t;
+		internal readonly Transform tr;
 		internal override bool dead => destroyed;
 
 		public GameObject(string name)
 		{
 			this.name = name;
-			t = AddComponent<Transform>();
+			tr = AddComponent<Transform>();
 			Host.objects.Add(this);
 		}
 
 		internal GameObject(string name, Action<GameObject> build) { this.name = name; this.build = build; }
 
-		public Transform transform => destroyed ? throw new InvalidOperationException("MissingReferenceException: " + name + " has been destroyed") : t;
+		// Like Unity, a destroyed object's members throw.
+		GameObject alive => destroyed ? throw new InvalidOperationException("MissingReferenceException: " + name + " has been destroyed") : this;
+		public Transform transform => alive.tr;
 		public GameObject gameObject => this;
 		public Renderer renderer => GetComponent<Renderer>();
 
-		public T GetComponent<T>() where T : Component
-		{
-			if (destroyed) throw new InvalidOperationException("MissingReferenceException: " + name + " has been destroyed");
-			return components.OfType<T>().FirstOrDefault();
-		}
+		public T GetComponent<T>() where T : Component => alive.components.OfType<T>().FirstOrDefault();
 
 		public T AddComponent<T>() where T : Component, new()
 		{
