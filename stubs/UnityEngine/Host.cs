@@ -118,7 +118,7 @@ namespace UnityEngine
 				if (t.parent is null) return t.gameObject;
 		}
 
-		static IEnumerable<MonoBehaviour> Scripts(GameObject g) => g.components.OfType<MonoBehaviour>().ToList();
+		internal static IEnumerable<MonoBehaviour> Scripts(GameObject g) => g.components.OfType<MonoBehaviour>().ToList();
 
 		static void Each(string message)
 		{

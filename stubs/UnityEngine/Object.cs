@@ -60,7 +60,7 @@ namespace UnityEngine
 		/// <summary>Calls the named method on each script of this object, as Unity's animation events do.</summary>
 		public void SendMessage(string methodName, object value)
 		{
-			foreach (var m in components.OfType<MonoBehaviour>().ToList())
+			foreach (var m in Host.Scripts(this))
 				Host.Call(m, methodName, value);
 		}
 
