@@ -272,22 +272,22 @@ public class tilemap_setup : MonoBehaviour {
 			yPositive = true;
 		}
 		
-		// The walk stops as soon as either coordinate matches its target, so the last straight
-		// stretch is not carved.
-		while (currentX != x2 && currentY != y2) {
+		// The walk goes on until both coordinates match; one that already matches counts as
+		// blocked, so the last straight stretch is carved too.
+		while (currentX != x2 || currentY != y2) {
 			
 			
 			bool blockx;
 			if (xPositive == true) {
 				// Reads the next cell along each axis; the walk stays inside the box spanned by
 				// the two points, so these reads stay in range.
-				if (tMap [currentX + 1, currentY] == 0) {
+				if (currentX != x2 && tMap [currentX + 1, currentY] == 0) {
 					blockx = false;
 				} else {
 					blockx = true;
 				}
 			} else {
-				if (tMap [currentX - 1, currentY] == 0) {
+				if (currentX != x2 && tMap [currentX - 1, currentY] == 0) {
 					blockx = false;
 				} else {
 					blockx = true;
@@ -296,13 +296,13 @@ public class tilemap_setup : MonoBehaviour {
 			
 			bool blocky;
 			if (yPositive == true) {
-				if (tMap [currentX, currentY + 1] == 0) {
+				if (currentY != y2 && tMap [currentX, currentY + 1] == 0) {
 					blocky = false;
 				} else {
 					blocky = true;
 				}
 			} else {
-				if (tMap [currentX, currentY - 1] == 0) {
+				if (currentY != y2 && tMap [currentX, currentY - 1] == 0) {
 					blocky = false;
 				} else {
 					blocky = true;

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -5,6 +6,21 @@ using Xunit;
 public class LevelTests : Play
 {
 	static int Starting(string prefix) => Host.scene.Count(g => g.name.StartsWith(prefix));
+
+	// Whether free cells lead, four ways, from one point to the other.
+	static bool Reachable(tilemap_setup level, Vector3 from, Vector3 to)
+	{
+		var seen = new HashSet<(int, int)>();
+		var todo = new Stack<(int x, int y)>();
+		todo.Push(((int)from.x, (int)from.y));
+		while (todo.Count > 0)
+		{
+			var (x, y) = todo.Pop();
+			if (level.tMap[x, y] != 0 || !seen.Add((x, y))) continue;
+			todo.Push((x + 1, y)); todo.Push((x - 1, y)); todo.Push((x, y + 1)); todo.Push((x, y - 1));
+		}
+		return seen.Contains(((int)to.x, (int)to.y));
+	}
 
 	[Fact]
 	public void StartGeneratesAWalledMapWithTheHeroPortalsMobsAndItems()
@@ -43,6 +59,8 @@ public class LevelTests : Play
 			Run("load generateTest", "frames 1");
 			mobs0 += GameObject.FindGameObjectsWithTag("mob").Length;
 			bossPortals += Starting("portalBoss");
+			foreach (var portal in Host.scene.Where(g => g.name.StartsWith("portal")))
+				Assert.True(Reachable(Find<tilemap_setup>("generator"), Hero.transform.position, portal.transform.position), "seed " + seed);
 			PlayerPrefs.SetInt("magic", 60);
 			Run("load generateTest", "frames 1");
 			mobs60 += GameObject.FindGameObjectsWithTag("mob").Length;
