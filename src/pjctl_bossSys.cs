@@ -21,9 +21,9 @@ public class pjctl_bossSys : MonoBehaviour {
 		if(victim.gameObject.tag=="solids"){
 			explode();
 		}else if(victim.gameObject.tag=="Player"){
-			// Knockback points along the shooter's facing; damage is an integer in [dmg/4, dmg),
-			// so 2..9 for dmg 10.
-			StartCoroutine(victim.GetComponent<actor_topMovement>().wound(owner.transform.up,Random.Range(dmg/4,dmg)));
+			// Knockback points along the shooter's facing, or the shot's own once the shooter is
+			// gone, and runs on the victim; damage is an integer in [dmg/4, dmg), so 2..9 for dmg 10.
+			victim.GetComponent<actor_topMovement>().StartCoroutine(victim.GetComponent<actor_topMovement>().wound((owner!=null?owner.transform:transform).up,Random.Range(dmg/4,dmg)));
 			explode();
 		}
 	}

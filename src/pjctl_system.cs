@@ -33,7 +33,7 @@ public class pjctl_system : MonoBehaviour {
 			}
 			if(victim.gameObject.tag=="mob"){
 				// Mobs get knocked back; the boss only loses health.
-				StartCoroutine(victim.GetComponent<AI_meleeMob>().wound(player.transform.up,Random.Range(dmg/4,dmg)));
+				victim.GetComponent<AI_meleeMob>().StartCoroutine(victim.GetComponent<AI_meleeMob>().wound(player.transform.up,Random.Range(dmg/4,dmg)));
 			}else if(victim.gameObject.tag=="baws"){
 				// Random.Range on ints excludes dmg, so the roll lies in [dmg/4, dmg-1].
 				victim.GetComponent<AI_boss>().health-=Random.Range(dmg/4,dmg);
