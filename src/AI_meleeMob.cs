@@ -38,7 +38,7 @@ public class AI_meleeMob : MonoBehaviour
 			// assigned.
 			core = GameObject.Find("generator");
 		}
-		StartCoroutine(behave());
+		StartCoroutine("behave");
 	}
 	
 	// Update is called once per frame
@@ -50,8 +50,8 @@ public class AI_meleeMob : MonoBehaviour
 		}
 	
 		// Chase starts only when the player is inside the tracker trigger and a 10-unit raycast
-		// hits something.
-		if (targetTracker.GetComponent<AI_targetTracker>().inTrigger == true && Physics2D.Raycast(transform.position,targetTracker.GetComponent<AI_targetTracker>().target.transform.position,10))
+		// toward the player hits something.
+		if (targetTracker.GetComponent<AI_targetTracker>().inTrigger == true && Physics2D.Raycast(transform.position,targetTracker.GetComponent<AI_targetTracker>().target.transform.position - transform.position,10))
 		{
 			target = targetTracker.GetComponent<AI_targetTracker>().target;
 			inChase = true;
@@ -75,8 +75,9 @@ public class AI_meleeMob : MonoBehaviour
 				{
 					inChase = false;
 					// behave() exits its loop once chasing starts, so a fresh coroutine is needed
-					// to resume wandering.
-					StartCoroutine(behave());
+					// to resume wandering; one that never saw the chase is stopped first.
+					StopCoroutine("behave");
+					StartCoroutine("behave");
 				}
 				else
 				{

@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -6,6 +7,7 @@ using Xunit;
 public class EnemyTests : Play
 {
 	static Vector3 At(int x, int y) => new Vector3(x, y, -10);
+	static int Routines(MonoBehaviour owner) => ((IEnumerable)typeof(Host).GetField("routines", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Cast<object>().Count(r => r.GetType().GetField("owner").GetValue(r) == owner);
 
 	static void AssertWalkable(tilemap_setup level, AI_meleeMob mob, int tx, int ty)
 	{
@@ -31,8 +33,18 @@ public class EnemyTests : Play
 		Run("frames 300");
 		Assert.Contains(mobs, m => !m.inChase && m.transform.position != start[mobs.IndexOf(m)]);
 
+		// A spell's hit from afar knocks the mob back, then one wander loop goes on.
 		var hunter = mobs[0];
-		Hero.transform.position = hunter.transform.position + new Vector3(0.5f, 0, 0);
+		Spawn("frostProjectile", hunter.transform.position.x, hunter.transform.position.y).GetComponent<pjctl_system>().player = Hero.gameObject;
+		Run("frames 1");
+		Assert.Equal(2, Routines(hunter));
+		Run("frames 60");
+		Assert.False(hunter.inChase);
+		Assert.Equal(1, Routines(hunter));
+
+		// Out of the map, where only the hero is there to be seen.
+		hunter.transform.position = At(-50, -50);
+		Hero.transform.position = At(-50, -48);
 		Run("frames 2");
 		Assert.True(hunter.inChase);
 		Assert.Same(Hero.gameObject, hunter.target);
@@ -116,9 +128,14 @@ public class EnemyTests : Play
 
 		var shot = (GameObject)Object.Instantiate(Resources.Load("bossProjectile"), Hero.transform.position + new Vector3(0, 0.2f, 0), Quaternion.identity);
 		shot.GetComponent<pjctl_bossSys>().owner = boss.gameObject;
+		shot.GetComponent<pjctl_bossSys>().dmg = boss.power;
 		Run("frames 1");
-		Assert.InRange(Hero.health, 100 - 9, 100 - 2);
+		Assert.InRange(Hero.health, 100 - 69, 100 - 17);
 		Assert.True(shot == null);
+		// The knockback goes on after the shot is gone.
+		float push = Vector3.Distance(new Vector3(0, 0, 0), Hero.rigidbody2D.velocity);
+		Run("frames 5");
+		Assert.True(Vector3.Distance(new Vector3(0, 0, 0), Hero.rigidbody2D.velocity) > push);
 
 		Spawn("blockSolid", 50, 50);
 		shot = Spawn("bossProjectile", 50, 49.5f);

@@ -34,7 +34,7 @@ namespace UnityEngine
 		public static IReadOnlyList<GameObject> scene => objects;
 		public static string prefsPath { get => prefs; set { prefs = value; PlayerPrefs.Reload(); } }
 
-		sealed class Routine { public MonoBehaviour owner; public IEnumerator body; public int frame; public double wake; }
+		sealed class Routine { public MonoBehaviour owner; public IEnumerator body; public string name; public int frame; public double wake; }
 
 		public static void RegisterScene(string name, Action build) => scenes[name] = build;
 		public static void RegisterPrefab(string name, Action<GameObject> build) => prefabs[name] = new GameObject(name, build);
@@ -138,11 +138,13 @@ namespace UnityEngine
 			catch (TargetInvocationException e) { Console.WriteLine(e.InnerException); }
 		}
 
-		internal static void StartCoroutine(MonoBehaviour owner, IEnumerator body)
+		internal static void StartCoroutine(MonoBehaviour owner, IEnumerator body, string name = null)
 		{
-			var r = new Routine { owner = owner, body = body };
+			var r = new Routine { owner = owner, body = body, name = name };
 			if (Step(r)) routines.Add(r);
 		}
+
+		internal static void StopCoroutine(MonoBehaviour owner, string name) => routines.RemoveAll(r => r.owner == owner && r.name == name);
 
 		// Runs a coroutine to its next yield; false when it has ended.
 		static bool Step(Routine r)

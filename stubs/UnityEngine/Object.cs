@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -92,6 +93,9 @@ namespace UnityEngine
 		internal bool started;
 
 		public void StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine);
+		/// <summary>Starts the named method as a coroutine that StopCoroutine can stop by that name.</summary>
+		public void StartCoroutine(string methodName) => Host.StartCoroutine(this, (IEnumerator)GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(this, null), methodName);
+		public void StopCoroutine(string methodName) => Host.StopCoroutine(this, methodName);
 		public static void print(object message) => Console.WriteLine(message);
 	}
 
