@@ -70,6 +70,7 @@ public class AI_boss : MonoBehaviour
 					}
 					else
 					{
+						rigidbody2D.velocity = new Vector2(0,0);
 						animer.SetBool("walk",false);
 					}
 				}

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 /// <summary>
 /// Trigger that remembers the last collider with trackTag that is still inside it.
@@ -9,6 +10,7 @@ public class AI_targetTracker : MonoBehaviour
 	public string trackTag = "Player";
 	public GameObject target;
 	public bool inTrigger;
+	List <GameObject> inside = new List <GameObject>();
 	
 	void OnTriggerEnter2D(Collider2D victim)
 	{
@@ -16,6 +18,7 @@ public class AI_targetTracker : MonoBehaviour
 		{
 			inTrigger = true;
 			target = victim.gameObject;
+			inside.Add(victim.gameObject);
 		}
 	}
 	
@@ -23,9 +26,10 @@ public class AI_targetTracker : MonoBehaviour
 	{
 		if (victim.gameObject.tag == trackTag)
 		{
-			inTrigger = false;
-			// Any tagged collider leaving clears the target, even when another is still inside.
-			target = null;
+			// The target falls back to the last tagged collider still inside, or to none.
+			inside.Remove(victim.gameObject);
+			inTrigger = inside.Count > 0;
+			target = inTrigger ? inside[inside.Count-1] : null;
 		}
 	}
 }

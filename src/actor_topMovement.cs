@@ -219,6 +219,7 @@ public class actor_topMovement : MonoBehaviour {
 		Instantiate(Resources.Load("effect_explosionDeath"),transform.position,transform.rotation);
 		Instantiate(Resources.Load("deader"),transform.position,transform.rotation);
 		Destroy(this.gameObject);
+		enabled=false;
 		// Dying resets saved gear and magic to their defaults; points are left as saved.
 		PlayerPrefs.SetInt("chestID",0);
 		PlayerPrefs.SetInt("capeID",0);
