@@ -127,12 +127,19 @@ namespace UnityEngine
 					if (m.started && m.enabled && !m.dead) Call(m, message);
 		}
 
-		/// <summary>Calls a message by name, public or private; an exception is printed and the frame goes on.</summary>
-		internal static void Call(MonoBehaviour m, string name, object arg = null)
+		/// <summary>A script's method by name, public or private; null when it has none.</summary>
+		internal static MethodInfo Method(MonoBehaviour m, string name)
 		{
 			var key = (m.GetType(), name);
 			if (!methods.TryGetValue(key, out var mi))
 				methods[key] = mi = m.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			return mi;
+		}
+
+		/// <summary>Calls a message by name; an exception is printed and the frame goes on.</summary>
+		internal static void Call(MonoBehaviour m, string name, object arg = null)
+		{
+			var mi = Method(m, name);
 			if (mi == null) return;
 			try { mi.Invoke(m, mi.GetParameters().Length == 0 ? null : new[] { arg }); }
 			catch (TargetInvocationException e) { Console.WriteLine(e.InnerException); }

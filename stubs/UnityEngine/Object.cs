@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -94,7 +93,7 @@ namespace UnityEngine
 
 		public void StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine);
 		/// <summary>Starts the named method as a coroutine that StopCoroutine can stop by that name.</summary>
-		public void StartCoroutine(string methodName) => Host.StartCoroutine(this, (IEnumerator)GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(this, null), methodName);
+		public void StartCoroutine(string methodName) => Host.StartCoroutine(this, (IEnumerator)Host.Method(this, methodName).Invoke(this, null), methodName);
 		public void StopCoroutine(string methodName) => Host.StopCoroutine(this, methodName);
 		public static void print(object message) => Console.WriteLine(message);
 	}
