@@ -54,8 +54,8 @@ public class actor_topMovement : MonoBehaviour {
 		core.GetComponent<core_saved>().provideSaved(this.gameObject);
 		loadLook();
 		dmgAddings();
-		GameObject clever = GameObject.Find("bgMusic");
-		DontDestroyOnLoad (clever);
+		GameObject music = GameObject.Find("bgMusic");
+		DontDestroyOnLoad (music);
 	}
 
 	/// <summary>

@@ -7,8 +7,8 @@ public class deathMenu : MonoBehaviour {
 
 	void Start () {
 		// Keeps the music object alive through the next scene load so the music keeps playing.
-		GameObject clever = GameObject.Find("bgMusic");
-		DontDestroyOnLoad (clever);
+		GameObject music = GameObject.Find("bgMusic");
+		DontDestroyOnLoad (music);
 	}
 
 	void OnGUI(){

@@ -7,8 +7,8 @@ public class howToPlay : MonoBehaviour {
 	public Sprite explanation2;
 
 	void Start () {
-		GameObject clever = GameObject.Find("bgMusic");
-		DontDestroyOnLoad (clever);
+		GameObject music = GameObject.Find("bgMusic");
+		DontDestroyOnLoad (music);
 	}
 
 	void OnGUI(){

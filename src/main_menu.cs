@@ -5,15 +5,15 @@ public class main_menu : MonoBehaviour {
 	public GUISkin gskin2;
 	void Start () {
 		PlayerPrefs.Save();
-		GameObject clever = GameObject.Find("bgMusic");
-		DontDestroyOnLoad (clever);
+		GameObject music = GameObject.Find("bgMusic");
+		DontDestroyOnLoad (music);
 		// If a second music object came from an earlier scene, one is removed, and the one left is
 		// marked persistent again.
 		if(GameObject.FindGameObjectsWithTag("bgmusic").Length>1){
 			Destroy(GameObject.Find("bgMusic"));
 		}
-		clever = GameObject.Find("bgMusic");
-		DontDestroyOnLoad (clever);
+		music = GameObject.Find("bgMusic");
+		DontDestroyOnLoad (music);
 	}
 
 	void OnGUI(){
@@ -21,8 +21,8 @@ public class main_menu : MonoBehaviour {
 		GUILayout.BeginArea(new Rect(0,0,Screen.width,Screen.height));
 		GUILayout.BeginVertical();
 			if(GUILayout.Button("START")){
-				GameObject clever = GameObject.Find("bgMusic");
-				DontDestroyOnLoad (clever);
+				GameObject music = GameObject.Find("bgMusic");
+				DontDestroyOnLoad (music);
 				Application.LoadLevel("generateTest");
 			}
 			if(GUILayout.Button("HOW TO PLAY")){

@@ -10,8 +10,8 @@ public class potal_respawn : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		GameObject dTerrain = GameObject.Find ("bgMusic");
-		DontDestroyOnLoad (dTerrain);
+		GameObject music = GameObject.Find ("bgMusic");
+		DontDestroyOnLoad (music);
 	}
 
 	/// <summary>

@@ -34,8 +34,8 @@ public class tilemap_setup : MonoBehaviour {
 		sizeY = Random.Range (10, 50);
 		Generate ();
 
-		GameObject dTerrain = GameObject.Find ("bgMusic");
-		DontDestroyOnLoad (dTerrain);
+		GameObject music = GameObject.Find ("bgMusic");
+		DontDestroyOnLoad (music);
 
 	}
 
