@@ -274,7 +274,7 @@ public class AI_meleeMob : MonoBehaviour
 			}
 			StartCoroutine(target.GetComponent<actor_topMovement>().wound(transform.up,Random.Range(0,strenght)));
 			// Integer range, so with slowness 3 the next cooldown is 1 or 2.
-			coolDown = Random.Range((int)slowness/2,slowness);
+			coolDown = Random.Range(slowness/2,slowness);
 		}
 	}
 	

@@ -107,7 +107,7 @@ public class tilemap_setup : MonoBehaviour {
 
 
 		// Integer division already truncates: sizes 30 and 22 give 52 / 5 = 10 spawns.
-		int tNumber = Mathf.FloorToInt ((sizeX + sizeY) / 5);
+		int tNumber = (sizeX + sizeY) / 5;
 		for(int i = 0; i < tNumber; i++){
 			attempt = 99;
 			while (attempt != 0) {
@@ -179,18 +179,15 @@ public class tilemap_setup : MonoBehaviour {
 				}
 		//instantiate tile.
 		GameObject temp;
-		Object tempO;
 		if (tMap [a, b] == 0)
 		{
-			tempO = Instantiate(Resources.Load("blockEmpty"), new Vector3(a, b, -10), Quaternion.identity);
-			temp = tempO as GameObject;
+			temp = Instantiate(Resources.Load("blockEmpty"), new Vector3(a, b, -10), Quaternion.identity) as GameObject;
 			// Only empty tiles carry grid coordinates on their node component.
 			temp.GetComponent<node>().x = a;
 			temp.GetComponent<node>().y = b;
 			
 		}else{
-			tempO = Instantiate(Resources.Load("blockSolid"), new Vector3(a, b, -10), Quaternion.identity);
-			temp = tempO as GameObject;
+			temp = Instantiate(Resources.Load("blockSolid"), new Vector3(a, b, -10), Quaternion.identity) as GameObject;
 		}
 		// tiles and tMap must stay in step; pathClearP2P reads both.
 		tiles [a, b] = temp;
@@ -361,8 +358,7 @@ public class tilemap_setup : MonoBehaviour {
 					print("Problemo");
 				}
 				// The old tile is destroyed before spawnSpecific stores its replacement in tiles.
-				GameObject temp = tiles[currentX, currentY];
-				Destroy(temp);
+				Destroy(tiles[currentX, currentY]);
 				spawnSpecific(currentX, currentY, 0);
 				print (currentX + "," + currentY);
 			}
